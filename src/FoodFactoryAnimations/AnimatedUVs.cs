@@ -1,0 +1,27 @@
+/*
+ * Scrolls a texture on the assigned material each frame by adding uvAnimationRate times frame time
+ * to a running offset, so a rate of (1, 0) moves it one full width per second.
+ */
+using UnityEngine;
+
+namespace FoodFactoryAnimations
+{
+    public class AnimatedUVs : MonoBehaviour {
+    	public Vector2 uvAnimationRate = new Vector2(1.0f, 0.0f);
+    	public string textureName = "_MainTex";
+     
+    	Vector2 uvOffset = Vector2.zero;
+    	public int materialIndex = 0;
+    	[SerializeField]
+    	Material _material;
+    	[SerializeField]
+    	Renderer _renderer;
+     
+         void LateUpdate () 
+    	{	
+    		uvOffset += ( uvAnimationRate * Time.deltaTime);
+    		_material.SetTextureOffset(textureName, uvOffset);
+    	}
+    }
+
+}

@@ -1,0 +1,49 @@
+/*
+ * Heart pickup that heals the player and hands control back to its parent HealthSpawner.
+ */
+using System;
+using UnityEngine;
+
+public class HealthPickup : MonoBehaviour
+{
+    [SerializeField]
+    private Animator _heart;
+
+    void OnEnable()
+    {
+    }
+	
+	void Start()
+	{
+
+	}
+
+    void Update()
+    {
+
+    }
+	
+	void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.tag == "Player")
+        {
+            Vector3 pos = transform.position;
+            pos.y += 0.5f;
+            
+            GameFactory.CreatePickupEffect(pos);
+            
+            // Adds 0.3 to 0.8; the setter caps the result at 1, so 0.6 plus 0.5 stores 1.
+            GameModel.Health += UnityEngine.Random.value * 0.5f + 0.3f;
+        }
+        // This reset and the deactivation run for any collider that enters, not only the player.
+        if (transform.parent != null)
+        {
+            HealthSpawner script = transform.parent.GetComponent<HealthSpawner>();
+            if (script != null)
+            {
+                script.StartEmpty();
+            }
+        }
+        base.gameObject.SetActive(false);
+    }
+}
