@@ -46,8 +46,8 @@ public class AnimationButtons : MonoBehaviour
 				count ++;
 
 				// count2 gives the row at a 20-pixel step, so the fourth visible button sits at y
-				// 60.
-				if (GUI.Button (new Rect (horizontalButtonOffset, (count2)* 20, 190, 20), state.name)) 
+				// 60; offset moves each later column one horizontalButtonOffset further right.
+				if (GUI.Button (new Rect (horizontalButtonOffset + offset, (count2)* 20, 190, 20), state.name)) 
 				{
 					// Stop, then assigning the clip, then Play() makes the chosen state the
 					// default clip and starts it from the beginning.

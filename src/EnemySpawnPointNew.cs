@@ -73,7 +73,7 @@ public class EnemySpawnPointNew : MonoBehaviour
 				{
 					enemy = GameFactory.CreateEnemySpider(transform.position);
 				}
-				else if (_enemyType== EnemyTypes.Watergun)
+				else if (_enemyType== EnemyTypes.StickmanWaterGun)
 				{
 					enemy = GameFactory.CreateEnemyWaterGun(transform.position);
 				}

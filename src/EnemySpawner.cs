@@ -114,7 +114,7 @@ public class EnemySpawner : MonoBehaviour
             enemyStickman.SetIncreaseShootRadius(IncreaseShootRadiusWithKills);
         }
        
-        else if(enemyType == EnemyTypes.Watergun)
+        else if(enemyType == EnemyTypes.StickmanWaterGun)
         {
             GameObject enemy = GameFactory.CreateEnemyWaterGun(_pointToSpawn.position);
             EnemyStickman enemyStickman = enemy.GetComponent<EnemyStickman>();

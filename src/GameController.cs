@@ -108,7 +108,14 @@ public class GameController : MonoBehaviour
 			GameModel.HighScore = GameModel.TimeSurvived;
 			GameModel.NewHighScore = true;
 		}
-		Invoke("SetGameOverUI", 1f);
+		if(GameModel.SurvivalObjectives != null && GameModel.SurvivalObjectivesComplete())
+		{
+			Invoke("SetGameOverUISurvived", 1f);
+		}
+		else
+		{
+			Invoke("SetGameOverUI", 1f);
+		}
 		_enemySpawner.enabled = false;
 	}
 	}	

@@ -34,9 +34,9 @@ public class GameControllerLevels : MonoBehaviour
 		LogFlurryLevelEvent("StartGame"); 
 		if (GameModel.GameLevelsShowedAdOnDeath)
 		{
+			GameModel.GameLevelsShowedAdOnDeath = false;
 		} else{
 			InterstitialIntegration.ShowInterstialStartLevel();
-			GameModel.GameLevelsShowedAdOnDeath = false;
 		}
 		GameModel.StartGame();
 		

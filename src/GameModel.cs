@@ -145,17 +145,18 @@ public class GameModel
 		}
 		set
 		{
-			// Compares the raw incoming value before the cap, so healing never fires OnGetDamage.
-			// Damage handlers run while Health still returns the old value.
-			if(value < _health)
-			{
-				OnGetDamageInvoke();
-			}
+			float oldHealth = _health;
 			_health = value;
 			// Caps at 1, so 0.9 plus 0.5 stores 1; values below 0 are stored unchanged.
 			if(_health > 1)
 			{
 				_health = 1;
+			}
+			// Compares the raw incoming value with the old one, so healing never fires OnGetDamage.
+			// Damage handlers run once Health returns the new value.
+			if(value < oldHealth)
+			{
+				OnGetDamageInvoke();
 			}
 			OnHealthChangedInvoke();
 		}

@@ -105,7 +105,14 @@ public class MainMenuController : MonoBehaviour
 	private void Start ()
 	{		
 		StoreRegistry.Init();
-		SetUIMainMenu();
+		if (LoadLevelMenuOnStart)
+		{
+			OnButtonLevels();
+		}
+		else
+		{
+			SetUIMainMenu();
+		}
 
         Debug.Log(GameModel.GameVersion);
 		StartLogging();

@@ -54,9 +54,9 @@ public class SmoothFilter : MonoBehaviour
 				
 		for(int i = 0; i < q.Length; i++)
 		{
-			b[i].x = q[i].x - ((alpha * sv[i].x + (1 - alpha) * sv[i].x));
-			b[i].y = q[i].y - ((alpha * sv[i].y + (1 - alpha) * sv[i].y));
-			b[i].z = q[i].z - ((alpha * sv[i].z + (1 - alpha) * sv[i].z));
+			b[i].x = q[i].x - ((alpha * pv[i].x + (1 - alpha) * sv[i].x));
+			b[i].y = q[i].y - ((alpha * pv[i].y + (1 - alpha) * sv[i].y));
+			b[i].z = q[i].z - ((alpha * pv[i].z + (1 - alpha) * sv[i].z));
 		}	
 		
 		List<int> adjVertIndexes = new List<int>();

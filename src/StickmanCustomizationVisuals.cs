@@ -57,7 +57,7 @@ public class StickmanCustomizationVisuals : MonoBehaviour {
 			_renderers[i].sharedMaterials = new Material[] { _renderers[i].sharedMaterial };
 			_renderers[i].sharedMaterial = _playerMaterials.Materials[materialIndex];
 
-			var cmp = _renderers[i].GetComponentsInChildren<scrollinguvs.ScrollingUVs>();
+			var cmp = _renderers[i].GetComponentsInChildren<FoodFactoryAnimations.AnimatedUVs>();
 			for (int j = 0; j < cmp.Length; j++)
 			{
 				Destroy(cmp[j]);
@@ -68,10 +68,10 @@ public class StickmanCustomizationVisuals : MonoBehaviour {
 		{
 			for (int i = 0; i < _renderers.Length; i++)
 			{
-				var scroller = _renderers[i].gameObject.AddComponent<scrollinguvs.ScrollingUVs>();
+				var scroller = _renderers[i].gameObject.AddComponent<FoodFactoryAnimations.AnimatedUVs>();
 				scroller.uvAnimationRate = new Vector2(0.1f, 0.1f);
 
-				var scroller2 = _renderers[i].gameObject.AddComponent<scrollinguvs.ScrollingUVs>();
+				var scroller2 = _renderers[i].gameObject.AddComponent<FoodFactoryAnimations.AnimatedUVs>();
 				scroller2.uvAnimationRate = new Vector2(-0.1f, -0.1f);
 				scroller2.materialIndex = 1;
 

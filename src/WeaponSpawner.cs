@@ -88,7 +88,7 @@ public class WeaponSpawner : MonoBehaviour {
 		_timer -= Time.deltaTime;
 		if (_timer < 0)
 		{
-            if (GameModel.Player != null && Vector3.Distance(transform.position, GameModel.Player.transform.position) < _minDistanceFromPlayer)
+            if (GameModel.Player != null && Vector3.Distance(transform.position, GameModel.Player.transform.position) > _minDistanceFromPlayer)
             {
                 StartWeapon();
             }

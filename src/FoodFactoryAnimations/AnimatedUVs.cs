@@ -1,5 +1,6 @@
 /*
- * Scrolls a texture on the assigned material each frame by adding uvAnimationRate times frame time
+ * Scrolls a texture on the assigned material (or, with none assigned, on the material at
+ * materialIndex of this object's renderer) each frame by adding uvAnimationRate times frame time
  * to a running offset, so a rate of (1, 0) moves it one full width per second.
  */
 using UnityEngine;
@@ -20,7 +21,17 @@ namespace FoodFactoryAnimations
          void LateUpdate () 
     	{	
     		uvOffset += ( uvAnimationRate * Time.deltaTime);
-    		_material.SetTextureOffset(textureName, uvOffset);
+    		Material material = _material;
+    		if (material == null)
+    		{
+    			// No material assigned: the one at materialIndex of this object's renderer, if it has one.
+    			Material[] materials = (_renderer != null ? _renderer : GetComponent<Renderer>()).materials;
+    			material = materialIndex < materials.Length ? materials[materialIndex] : null;
+    		}
+    		if (material != null)
+    		{
+    			material.SetTextureOffset(textureName, uvOffset);
+    		}
     	}
     }
 
