@@ -92,6 +92,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
@@ -301,7 +302,10 @@ namespace UnityEngine
             }
         }
 
-        public override string Describe() { return "position " + position + " angles " + eulerAngles; }
+        public override string Describe()
+        {
+            return "at " + position + (eulerAngles != Vector3.zero ? " angles " + eulerAngles : "") + (lossyScale != Vector3.one ? " scale " + lossyScale : "");
+        }
     }
 
     public class RectTransform : Transform { }
