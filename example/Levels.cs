@@ -33,7 +33,7 @@ public static class Levels
     private static GameObject Player(GameUIView view, GameUIViewLevels viewLevels)
     {
         var player = Obj("Player", null, 0, 0, 0, "Player");
-        Obj("Main Camera", player, 0, 3, -6, "MainCamera").Add<Camera>();
+        Obj("Main Camera", null, 0, 3, -6, "MainCamera").Add<Camera>();
         player.Add<StickmanController>(new
         {
             cc = player.Add<CharacterController>(),
@@ -114,7 +114,7 @@ public static class Levels
             _gameView = view,
             _musicPrefab = (GameObject)Resources.Load("Music"),
             _player = player.transform,
-            _applyLevelSettings = Obj("ApplyLevelSettings").Add<ApplyLevelSettings>(new { _camera = player.GetComponentInChildren<Camera>() }),
+            _applyLevelSettings = Obj("ApplyLevelSettings").Add<ApplyLevelSettings>(new { _camera = GameObject.Find("Main Camera").GetComponent<Camera>() }),
         });
         foreach (GameObject panel in new[] { over, win, complete, pause }) panel.SetActive(false);
     }
@@ -164,7 +164,7 @@ public static class Levels
             _musicPrefab = (GameObject)Resources.Load("Music"),
             _player = player.transform,
             _cubeStart = Obj("StartCube", null, 0, -1, 0).Box(1, 1, 1).transform,
-            _applyLevelSettings = Obj("ApplyLevelSettings").Add<ApplyLevelSettings>(new { _camera = player.GetComponentInChildren<Camera>() }),
+            _applyLevelSettings = Obj("ApplyLevelSettings").Add<ApplyLevelSettings>(new { _camera = GameObject.Find("Main Camera").GetComponent<Camera>() }),
         });
         foreach (GameObject panel in new[] { over, survived, pause }) panel.SetActive(false);
     }
