@@ -45,6 +45,15 @@ public class StickmanCustomizationVisuals : MonoBehaviour {
 		var materialIndex = index;
 		var sindex = 0;
 
+		for (int i = 0; i < _renderers.Length; i++)
+		{
+			var cmp = _renderers[i].GetComponentsInChildren<FoodFactoryAnimations.AnimatedUVs>();
+			for (int j = 0; j < cmp.Length; j++)
+			{
+				Destroy(cmp[j]);
+			}
+		}
+
 		if (_playerMaterials.UseHeadMaterial[index] == false)
 		{
 			sindex = 1;
@@ -56,12 +65,6 @@ public class StickmanCustomizationVisuals : MonoBehaviour {
 		{
 			_renderers[i].sharedMaterials = new Material[] { _renderers[i].sharedMaterial };
 			_renderers[i].sharedMaterial = _playerMaterials.Materials[materialIndex];
-
-			var cmp = _renderers[i].GetComponentsInChildren<FoodFactoryAnimations.AnimatedUVs>();
-			for (int j = 0; j < cmp.Length; j++)
-			{
-				Destroy(cmp[j]);
-			}
 		}
 
 		if (index == 6)
