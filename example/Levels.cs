@@ -77,6 +77,20 @@ public static class Levels
         throw new ArgumentException(name);
     }
 
+    /// <summary>Sets the fields that both modes' HUD views share, as the Inspector does.</summary>
+    private static T Wire<T>(T view, GameObject game) where T : Component
+    {
+        var fields = new (string, object)[]
+        {
+            ("_healthBar", Find<Slider>(game, "HealthBar")), ("_textTimeSurvived", Find<Text>(game, "TimeText")),
+            ("_ammoBar", Find<Slider>(game, "AmmoBar")), ("_uiGame", game), ("_weaponShootButton", Find<Button>(game, "Fire").gameObject),
+            ("_bannerPrivacy", GameObject.Find("BannerPrivacy")), ("_grenadeShootButton", Find<Button>(game, "Grenade").gameObject),
+            ("_grenadeText", Find<Text>(game, "GrenadeText")),
+        };
+        foreach (var (name, value) in fields) FieldOf(typeof(T), name).SetValue(view, value);
+        return view;
+    }
+
     private static GameObject Panel(GameObject canvas, string name, params (string, Action)[] buttons)
     {
         var panel = Obj(name, canvas);
@@ -93,21 +107,7 @@ public static class Levels
         var win = Panel(canvas, "WinPanel", ("WinNext", () => c.OnNextLevel()), ("WinMenu", () => c.OnLoadMenu()));
         var complete = Panel(canvas, "CompletePanel", ("CompleteSurvival", () => c.OnLoadSurvival()), ("CompleteMenu", () => c.OnLoadMenu()));
         var pause = Panel(canvas, "PausePanel", ("PauseResume", () => c.OnUnPauseGame()), ("PauseMenu", () => c.OnLoadMenu()));
-        var view = canvas.Add<GameUIViewLevels>(new
-        {
-            _healthBar = Find<Slider>(game, "HealthBar"),
-            _textTimeSurvived = Find<Text>(game, "TimeText"),
-            _ammoBar = Find<Slider>(game, "AmmoBar"),
-            _uiGame = game,
-            _uiGameOver = over,
-            _uiGameWin = win,
-            _uiGameComplete = complete,
-            _uiGamePause = pause,
-            _weaponShootButton = Find<Button>(game, "Fire").gameObject,
-            _bannerPrivacy = GameObject.Find("BannerPrivacy"),
-            _grenadeShootButton = Find<Button>(game, "Grenade").gameObject,
-            _grenadeText = Find<Text>(game, "GrenadeText"),
-        });
+        var view = Wire(canvas.Add<GameUIViewLevels>(new { _uiGameOver = over, _uiGameWin = win, _uiGameComplete = complete, _uiGamePause = pause }), game);
         var player = Player(null, view);
         c = Obj("GameController").Add<GameControllerLevels>(new
         {
@@ -141,22 +141,14 @@ public static class Levels
         });
         var survived = Panel(canvas, "SurvivedPanel", ("SurvivedRestart", () => c.OnRestart()), ("SurvivedMenu", () => c.OnLoadMenu()), ("SurvivedLevels", () => c.OnLoadLevels()));
         var pause = Panel(canvas, "PausePanel", ("PauseResume", () => c.OnUnPauseGame()), ("PauseMenu", () => c.OnLoadMenu()));
-        var view = canvas.Add<GameUIView>(new
+        var view = Wire(canvas.Add<GameUIView>(new
         {
-            _healthBar = Find<Slider>(game, "HealthBar"),
-            _textTimeSurvived = Find<Text>(game, "TimeText"),
-            _ammoBar = Find<Slider>(game, "AmmoBar"),
-            _uiGame = game,
             _uiGameOver = over,
-            _weaponShootButton = Find<Button>(game, "Fire").gameObject,
-            _bannerPrivacy = GameObject.Find("BannerPrivacy"),
             _uiGamePause = pause,
             _uiSurvived = survived,
             _textKills = kills,
             _animatorTextKills = kills.gameObject.Add<Animator>(),
-            _grenadeShootButton = Find<Button>(game, "Grenade").gameObject,
-            _grenadeText = Find<Text>(game, "GrenadeText"),
-        });
+        }), game);
         var player = Player(view, null);
         c = Obj("GameController").Add<GameController>(new
         {
@@ -235,19 +227,19 @@ public static class Levels
         animationTrigger.Box(2, 2, 2, true);
         animationTrigger.Add<AnimationTrigger>(new { _animator = platform.Add<Animator>() });
 
-        Zone(level, "Lava", -12, -8, 4).Add<GameHealthDecreaseTrigger>(new { _damageAmountToPlayer = 0.5f });
-        Zone(level, "Spikes", 12, -12, 2).Add<GamePlayerHealthDecreaseTrigger>();
-        Zone(level, "Water", -20, 36, 6).Add<GameEnemyHealthDecreaseTrigger>(new { _amount = 0.2f });
-        Zone(level, "Finish", 0, -40, 4).Add<GameFinishTrigger>();
-        Zone(level, "FallZone", 0, -50, 400).Add<GameRestartTrigger>();
+        Zone(level, "Lava", -12, 0, -8, 4).Add<GameHealthDecreaseTrigger>(new { _damageAmountToPlayer = 0.5f });
+        Zone(level, "Spikes", 12, 0, -12, 2).Add<GamePlayerHealthDecreaseTrigger>();
+        Zone(level, "Water", -20, 0, 36, 6).Add<GameEnemyHealthDecreaseTrigger>(new { _amount = 0.2f });
+        Zone(level, "Finish", 0, 0, -40, 4).Add<GameFinishTrigger>();
+        Zone(level, "FallZone", 0, -50, 0, 400).Add<GameRestartTrigger>();
         Obj("Wall", level, 20, 0, 0).Box(1, 4, 10);
         Obj("Glass", level, -20, 0, 0).Box(1, 4, 10).gameObject.layer = 10;
     }
 
-    private static GameObject Zone(GameObject level, string name, float x, float z, float size)
+    private static GameObject Zone(GameObject level, string name, float x, float y, float z, float size)
     {
-        var zone = name == "FallZone" ? Obj(name, level, 0, z, 0) : Obj(name, level, x, 0, z);
-        zone.Box(size, name == "FallZone" ? 1 : 2, size, true);
+        var zone = Obj(name, level, x, y, z);
+        zone.Box(size, 2, size, true);
         return zone;
     }
 
@@ -270,7 +262,7 @@ public static class Levels
         Obj("SurvivalObjectives", level).Add<SurvivalObjectives>(new { SurviveSeconds = 30 + 10 * n, KillEnemies = 3 + n });
         if (n == 4) Obj("WaterGunSpawner", level, -6, 0, 6).Add<WeaponSpawner>(new { _isWatergun = true });
         if (n == 5) Obj("FlamethrowerSpawner", level, 6, 0, 6).Add<WeaponSpawner>(new { _isFlamethrower = true });
-        Zone(level, "FallZone", 0, -50, 400).Add<GameRestartTriggerSurvival>();
+        Zone(level, "FallZone", 0, -50, 0, 400).Add<GameRestartTriggerSurvival>();
     }
 
     private static void Preview(string name, int clips)
