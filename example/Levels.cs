@@ -101,6 +101,7 @@ public static class Levels
     private static void GameLevels()
     {
         GameControllerLevels c = null;
+        var controller = Obj("GameController"); // first, so its Start (GameModel.StartGame) runs before the HUD's
         var canvas = Obj("Canvas");
         var game = Hud(canvas, () => GameModel.Player, () => c.OnPauseGame());
         var over = Panel(canvas, "GameOverPanel", ("GameOverRestart", () => c.OnRestart()), ("GameOverMenu", () => c.OnLoadMenu()));
@@ -109,7 +110,7 @@ public static class Levels
         var pause = Panel(canvas, "PausePanel", ("PauseResume", () => c.OnUnPauseGame()), ("PauseMenu", () => c.OnLoadMenu()));
         var view = Wire(canvas.Add<GameUIViewLevels>(new { _uiGameOver = over, _uiGameWin = win, _uiGameComplete = complete, _uiGamePause = pause }), game);
         var player = Player(null, view);
-        c = Obj("GameController").Add<GameControllerLevels>(new
+        c = controller.Add<GameControllerLevels>(new
         {
             _gameView = view,
             _musicPrefab = (GameObject)Resources.Load("Music"),
