@@ -239,6 +239,6 @@ public static class Assets
     private static void Group(GameObject parent, string name)
     {
         var group = Obj(name, parent);
-        group.Add<ObjectGroup>(new { _objects = new[] { Obj(name + "Model", group) } });
+        group.Add<ObjectGroup>(new { _objects = new[] { Obj(name + "Model", group) }, _onByDefault = name == "None" || name == "ArmsNoWeapon" });
     }
 }
