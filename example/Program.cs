@@ -1,6 +1,7 @@
 /*
  * The start program: does Unity's part on the stand-ins. It loads "Menu", then reads commands, one
- * a line, from standard input until `quit` or the end of input (README lists them).
+ * a line, from standard input until `quit` or the end of input (README lists them). With --editor it
+ * runs as in the Unity editor (Application.isEditor).
  */
 using System;
 using System.Globalization;
@@ -10,8 +11,9 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
+        Application.isEditor = args.Contains("--editor");
         Levels.Register();
         Application.LoadLevel("Menu");
         string line;

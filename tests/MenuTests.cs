@@ -62,7 +62,7 @@ public class MenuTests : GameTest
         foreach (System.Action show in new System.Action[] { menu.OnButtonLevels, menu.SetMultiplayerUI, menu.SetMultiplayerUICreateGame, menu.SetLoadingUI, menu.SetUIMainMenu })
         {
             show();
-            Assert.Single(panels.Where(Active));
+            Assert.Single(panels, Active);
         }
         Assert.True(Active("MainPanel"));
     }

@@ -305,7 +305,9 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+#pragma warning disable SYSLIB0050 // [NonSerialized] marks the stand-in's own state that a copy must not share
                     if (!f.IsNotSerialized)
+#pragma warning restore SYSLIB0050
                     {
                         f.SetValue(copy, Remap(f.GetValue(source), map));
                     }

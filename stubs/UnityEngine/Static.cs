@@ -26,7 +26,7 @@ namespace UnityEngine
         /// <summary>False: this is a player. The start program or a test may set it.</summary>
         public static bool isEditor;
 
-        public static string persistentDataPath { get { return System.IO.Path.GetTempPath(); } }
+        public static string persistentDataPath { get { return System.IO.Path.GetTempPath().TrimEnd(System.IO.Path.DirectorySeparatorChar); } }
 
         public static void LoadLevel(string name) { StandIn.Load(name, false); }
         public static void LoadLevelAdditive(string name) { StandIn.Load(name, true); }
