@@ -10,7 +10,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
 
-    public enum KeyCode { None, Escape, G, Z, LeftShift }
+    public enum KeyCode { Escape, G, Z, LeftShift }
 
     public static class Time
     {
