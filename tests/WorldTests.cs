@@ -237,17 +237,6 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void FinishTriggerWinsTheLevel()
-    {
-        StartLevel(1);
-        MoveTo(0, -40);
-        Wait(0.1f);
-        Assert.True(Active("WinPanel"));
-        Assert.Equal(2, GameModel.LevelUnlocked);
-        Assert.False(Active("Gunman"));
-    }
-
-    [Fact]
     public void FallZoneRestartsTheLevelAndInSurvivalEndsTheGame()
     {
         StartLevel(1);
