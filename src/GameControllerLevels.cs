@@ -28,6 +28,7 @@ public class GameControllerLevels : MonoBehaviour
 		Time.timeScale = 1f;
 		GameModel.LevelIndexOld = GameModel.LevelIndex;
 
+		GameModel.ClearEnemiesStats();
 		GameFactory.CreateLevel();
 	
 		

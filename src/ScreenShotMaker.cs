@@ -14,6 +14,7 @@ public class ScreenShotMaker : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Z) && Application.isEditor)
         {
+            CaptureScreenshot();
         }
     }
 

@@ -160,6 +160,7 @@ public class EffectsTests : GameTest
         Load("Level7");
         Wait(0.3f);
         Assert.Equal(("GameLevels", 7, true), (Application.loadedLevelName, GameModel.LevelIndex, Active("Level7")));
+        Assert.DoesNotContain(GameModel.EnemiesList, enemy => enemy == null);
         Load("SurvivalLevel2");
         Wait(0.1f);
         Assert.Equal(("Survival", 2), (Application.loadedLevelName, GameModel.LevelIndexSurvival));
@@ -175,6 +176,22 @@ public class EffectsTests : GameTest
         Application.isEditor = true;
         player.SendMessage("ShootCapture");
         player.SendMessage("ShootCapture");
+        Assert.Equal(1, Count("CaptureScreenshot " + Application.persistentDataPath + "/Screens"));
+    }
+
+    [Fact]
+    public void ZTakesAScreenshotOnlyInTheEditor()
+    {
+        Load("MainCharacter");
+        Wait(0.5f);
+        StandIn.Press("Z");
+        Wait(0.1f);
+        Assert.False(Printed("CaptureScreenshot"));
+        StandIn.Release("Z");
+        Application.isEditor = true;
+        Wait(0.1f);
+        StandIn.Press("Z");
+        Wait(0.1f);
         Assert.Equal(1, Count("CaptureScreenshot " + Application.persistentDataPath + "/Screens"));
     }
 

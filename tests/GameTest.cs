@@ -33,6 +33,7 @@ public abstract class GameTest
         {
             typeof(InterstitialIntegration).GetField(counter, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
         }
+        typeof(ScreenShotMaker).GetField("_lastTime", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0f);
         ETCInput.SetAxis("Vertical", 0);
         ETCInput.SetAxis("Horizontal", 0);
     }

@@ -244,6 +244,7 @@ public class WorldTests : GameTest
         Wait(0.3f);
         Assert.Equal(2, Count("Level 1 StartGame"));
         Assert.Equal(Vector3.zero, Player.position);
+        Assert.DoesNotContain(GameModel.EnemiesList, enemy => enemy == null);
 
         StartSurvival(0);
         MoveTo(0, 0, -50);
