@@ -2,8 +2,9 @@
  * Shop screen for multiplayer player colour and hat. The next/previous buttons move a browsing
  * index with wrap-around and preview the choice on StickmanCustomizationVisuals.PlayerInstance.
  * Each update shows exactly one of three buttons: Selected, Select or Buy. Buying takes coins from
- * GameModel.Coins, marks the item as purchased in StoreRegistry and equips it. The coin text is
- * refreshed on start and whenever IAPIntegration reports that a purchase has ended.
+ * GameModel.Coins, marks the item as purchased in StoreRegistry, equips it and refreshes the coin
+ * text. The coin text is also refreshed on start and whenever IAPIntegration reports that a purchase
+ * has ended.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -156,6 +157,7 @@ public class UIMultiplayer : MonoBehaviour
 			StoreRegistry.PlayerMaterialIndex = _colorSelectIndex;
 			
 			UpdateColorSelectButton();
+			UpdateCoinsText();
 		}
 		else
 		{
@@ -182,6 +184,7 @@ public class UIMultiplayer : MonoBehaviour
 			StoreRegistry.PlayerHatlIndex= _hatSelectIndex;
 			
 			UpdateHatSelectButton();
+			UpdateCoinsText();
 		}
 		else
 		{

@@ -32,7 +32,7 @@ public class ShopTests : GameTest
         Clicks("PreviousColor", "PreviousColor");
         Assert.Equal(("Color6", "500", "Color6"), (Sprite("ColorImage"), Text("ColorPrice"), Get<Renderer>("Body").sharedMaterial.name));
         Click("ColorBuy");
-        Assert.Equal((100, 6), (GameModel.Coins, StoreRegistry.PlayerMaterialIndex));
+        Assert.Equal((100, 6, "100"), (GameModel.Coins, StoreRegistry.PlayerMaterialIndex, Text("CoinsText")));
         Assert.True(Active("ColorSelected"));
         Clicks("NextColor", "NextColor", "ColorSelect");
         Assert.Equal(0, StoreRegistry.PlayerMaterialIndex);
@@ -43,7 +43,7 @@ public class ShopTests : GameTest
         Transform hats = Find("HatContainer").transform;
         Assert.Equal(("Hat5", "100", 1, "Hat5(Clone)"), (Sprite("HatImage"), Text("HatPrice"), hats.childCount, hats.GetChild(0).name));
         Click("HatBuy");
-        Assert.Equal((0, 5), (GameModel.Coins, StoreRegistry.PlayerHatlIndex));
+        Assert.Equal((0, 5, "0"), (GameModel.Coins, StoreRegistry.PlayerHatlIndex, Text("CoinsText")));
         Assert.True(Active("HatSelected"));
     }
 
