@@ -28,6 +28,9 @@ public class EffectsTests : GameTest
         Wait(0.3f);
         Assert.False(flash.activeSelf || shells.enableEmission);
         Assert.InRange(firing.GetComponent<AudioSource>().volume, -0.1f, 0.3f);
+
+        Program.Run(new[] { "send", "Weapons", "SetWeapon", "Pistol1" }, "");
+        Assert.Equal(new[] { "Pistol1", "ArmsPistol" }, view.GetComponentsInChildren<ObjectGroup>().Where(g => g.IsGroupEnabled).Select(g => g.name));
     }
 
     [Fact]
@@ -70,11 +73,14 @@ public class EffectsTests : GameTest
     {
         StartLevel(1);
         Assert.Equal(198.435f, Find("TrainingEnemy").transform.eulerAngles.y, 2);
-        GameObject blood = Spawn("Game/BloodImpact"), ragdoll = Spawn("Game/Ragdoll"), impact = Spawn("Game/BulletImpact");
+        GameObject blood = Spawn("Game/BloodImpact"), impact = Spawn("Game/BulletImpact");
+        GameObject[] ragdolls = Enumerable.Range(0, 4).Select(i => Spawn("Game/Ragdoll")).ToArray();
         var sound = Object.Instantiate(Resources.Load("Sounds/Pistol"));
         Wait(0.4f);
         Assert.True(blood.transform.forward == (Camera.main.transform.position - blood.transform.position).normalized);
-        Assert.Equal(-50 / 30f, ragdoll.GetComponent<Rigidbody>().velocity.x, 3);
+        float[] backForces = ragdolls.Select(r => (float)System.Math.Round(r.GetComponent<Rigidbody>().velocity.x * 30)).ToArray();
+        Assert.All(backForces, force => Assert.InRange(force, -100, -50));
+        Assert.Equal(4, backForces.Distinct().Count());
         Assert.Equal(0.8f, Get<Image>("LoadingCover").color.a, 3);
         Assert.True(impact != null && sound != null);
         Wait(0.2f);
@@ -161,6 +167,7 @@ public class EffectsTests : GameTest
         Wait(0.3f);
         Assert.Equal(("GameLevels", 7, true), (Application.loadedLevelName, GameModel.LevelIndex, Active("Level7")));
         Assert.DoesNotContain(GameModel.EnemiesList, enemy => enemy == null);
+        Assert.Empty(StandIn.Errors);
         Load("SurvivalLevel2");
         Wait(0.1f);
         Assert.Equal(("Survival", 2), (Application.loadedLevelName, GameModel.LevelIndexSurvival));

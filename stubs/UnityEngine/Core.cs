@@ -293,8 +293,10 @@ namespace UnityEngine
         public void Translate(Vector3 translation) { position += rotation * translation; }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
+        /// <summary>A null target does nothing, as in Unity.</summary>
         public void LookAt(Transform target)
         {
+            if (target == null) return;
             Vector3 direction = target.position - position;
             if (direction != Vector3.zero)
             {

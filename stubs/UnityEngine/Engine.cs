@@ -366,7 +366,8 @@ namespace UnityEngine
                 ParameterInfo[] parameters = method.GetParameters();
                 if (parameters.Length == 1 && argument is string && parameters[0].ParameterType != typeof(string))
                 {
-                    argument = Convert.ChangeType(argument, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+                    Type type = parameters[0].ParameterType;
+                    argument = type.IsEnum ? Enum.Parse(type, (string)argument) : Convert.ChangeType(argument, type, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 method.Invoke(c, parameters.Length == 0 ? null : new[] { argument });
             }

@@ -80,7 +80,7 @@ namespace UnityEngine
 
         public override string Describe()
         {
-            return (enabled ? "" : "hidden ") + string.Join(", ", materials.Select(m => m == null ? "none" :
+            return (enabled ? "" : "hidden ") + (sortingOrder != 0 ? "order " + sortingOrder + " " : "") + string.Join(", ", materials.Select(m => m == null ? "none" :
                 m.name + (m.mainTexture != null ? " texture " + m.mainTexture.name : "") + " offset " + m.GetTextureOffset("_MainTex")));
         }
     }
@@ -96,13 +96,14 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string state = "";
+        public float normalizedTime;
         [System.NonSerialized] public readonly List<string> triggers = new List<string>();
 
         public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; this.normalizedTime = normalizedTime; }
         public void SetTrigger(string name) { triggers.Add(name); }
 
-        public override string Describe() { return (enabled ? "" : "disabled ") + "state " + state + (triggers.Count > 0 ? " triggers " + string.Join(",", triggers) : ""); }
+        public override string Describe() { return (enabled ? "" : "disabled ") + "state " + state + (normalizedTime != 0 ? " at " + normalizedTime : "") + (triggers.Count > 0 ? " triggers " + string.Join(",", triggers) : ""); }
     }
 
     public class AnimationClip : Object

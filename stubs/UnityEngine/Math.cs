@@ -190,8 +190,8 @@ namespace UnityEngine
 
         public static void InitState(int seed) { _random = new System.Random(seed); }
 
-        /// <summary>min included, max excluded.</summary>
-        public static int Range(int min, int max) { return min < max ? _random.Next(min, max) : min; }
+        /// <summary>min included, max excluded; swapped when min is the greater, as in Unity.</summary>
+        public static int Range(int min, int max) { return min < max ? _random.Next(min, max) : min > max ? _random.Next(max, min) : min; }
 
         /// <summary>min and max included.</summary>
         public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
