@@ -49,7 +49,8 @@ public static class Assets
         Reg("Game/Spider", () =>
         {
             var go = Obj("Spider", null, 0, 0, 0, "Enemy");
-            Obj("Body", go, 0, 0, 0, "EnemyHitZone").Box(2, 1, 2);
+            go.Box(2, 1, 2).center = new Vector3(0, 0.5f, 0);
+            Obj("Body", go, 0, 0, 0, "EnemyHitZone").Box(2, 1, 2).center = new Vector3(0, 0.5f, 0);
             go.Add<EnemySpider>(new
             {
                 _agent = go.Add<NavMeshAgent>(),
@@ -168,7 +169,7 @@ public static class Assets
     private static GameObject Enemy(string name, float size)
     {
         var go = Obj(name, null, 0, 0, 0, "Enemy");
-        go.Box(size, 2, size);
+        go.Box(size, 2, size).center = new Vector3(0, 1, 0); // stands on the ground, as a character's collider does
         return go;
     }
 

@@ -63,9 +63,11 @@ public class EffectsTests : GameTest
         Wait(0.6f);
         Assert.False(Active("ExplosionGrenade(Clone)"));
 
-        Spawn("Game/Grenade").transform.position = Find("Gunman").transform.position;
+        var spider = Get<EnemySpider>("Spider");
+        Spawn("Game/Grenade").transform.position = spider.transform.position;
         Wait(0.1f);
         Assert.True(Active("ExplosionGrenade(Clone)"));
+        Assert.True(spider == null && Active("SpiderRagdoll(Clone)"));
     }
 
     [Fact]

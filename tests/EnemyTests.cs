@@ -47,6 +47,16 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void BigGunmanStillShootsThePlayerCloseInFront()
+    {
+        var gunman = Only<EnemyStickman>("Gunman", 1.5f);
+        SetField(gunman, "_weapon", WeaponTypes.Pistol1);
+        gunman.transform.localScale = Vector3.one * 1.4f;
+        WaitForHit();
+        Assert.True(GameModel.Health < 1);
+    }
+
+    [Fact]
     public void StickmenRunAwayWhenHurtOnlyIfSet()
     {
         StartLevel(1);

@@ -226,10 +226,13 @@ public class WorldTests : GameTest
     {
         StartLevel(1);
         var gunman = Get<EnemyStickman>("Gunman");
-        gunman.GetComponent<NavMeshAgent>().enabled = false;
+        var spider = Get<EnemySpider>("Spider");
+        gunman.GetComponent<NavMeshAgent>().enabled = spider.GetComponent<NavMeshAgent>().enabled = false;
         gunman.transform.position = new Vector3(-20, 0, 36);
+        spider.transform.position = new Vector3(-12, 0, -8);
         Wait(1);
         Assert.InRange(Field<float>(gunman, "_health"), 0.79f, 0.81f);
+        Assert.True(Field<float>(spider, "_health") < 3);
         gunman.transform.position = new Vector3(-12, 0, -8);
         Wait(0.9f);
         Assert.True(gunman == null);
