@@ -92,7 +92,7 @@ namespace UnityEngine
         public override string Describe() { return enableEmission ? "emitting" : ""; }
     }
 
-    /// <summary>Remembers the state played and the triggers set.</summary>
+    /// <summary>Remembers the state played, its start time and the triggers set.</summary>
     public class Animator : Behaviour
     {
         public string state = "";
