@@ -139,6 +139,7 @@ public class EnemySpider : EnemyBase
         if (_target == null)
         {
             StartIdle();
+            return;
         }
 
 
@@ -265,7 +266,7 @@ public class EnemySpider : EnemyBase
                     StartFollow();
                 }
             }
-            if (_characterAnimation[SHOOT].time == 0 && _canSeePlayer)
+            else if (_characterAnimation[SHOOT].time == 0 && _canSeePlayer)
             {
                 StartShoot();
             }

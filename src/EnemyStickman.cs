@@ -116,7 +116,7 @@ public class EnemyStickman : EnemyBase
         if (_setRandomWeapon)
         {
             var values = System.Enum.GetValues(typeof(WeaponTypes));
-            var random = new System.Random();
+            var random = new System.Random(UnityEngine.Random.Range(int.MinValue, int.MaxValue));
             _weapon = (WeaponTypes)values.GetValue(random.Next(8));
 
             if (_weapon == WeaponTypes.None || _weapon == WeaponTypes.Sniper || _weapon == WeaponTypes.Watergun)
@@ -247,6 +247,7 @@ public class EnemyStickman : EnemyBase
         {
             StartIdle();
             _runAwayTimer = 0;
+            return;
         }
 
         if (_timerRunAwayPosCheck>0.5f)
@@ -389,7 +390,7 @@ public class EnemyStickman : EnemyBase
             {
                 StartFollow();
             }
-            if (_characterAnimationTop[ShootAnimationName].time == 0 && _canSeePlayer)
+            else if (_characterAnimationTop[ShootAnimationName].time == 0 && _canSeePlayer)
             {
                 StartShoot();
             }

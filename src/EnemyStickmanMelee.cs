@@ -305,6 +305,7 @@ void ActionRunAway()
 		{
 			StartIdle();
 			_runAwayTimer = 0;
+			return;
 		}
 
 		if(_timerRunAwayPosCheck > 0.5f)

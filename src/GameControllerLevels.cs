@@ -114,7 +114,7 @@ public class GameControllerLevels : MonoBehaviour
 	}
 	public void SetGameWin()
 	{
-		if(_action != GameWinAction)
+		if(_action != GameWinAction && _action != GameOverAction)
 		{
 		Time.timeScale = 0;
 		_action = GameWinAction;

@@ -34,16 +34,15 @@ public class HealthPickup : MonoBehaviour
             
             // Adds 0.3 to 0.8; the setter caps the result at 1, so 0.6 plus 0.5 stores 1.
             GameModel.Health += UnityEngine.Random.value * 0.5f + 0.3f;
-        }
-        // This reset and the deactivation run for any collider that enters, not only the player.
-        if (transform.parent != null)
-        {
-            HealthSpawner script = transform.parent.GetComponent<HealthSpawner>();
-            if (script != null)
+            if (transform.parent != null)
             {
-                script.StartEmpty();
+                HealthSpawner script = transform.parent.GetComponent<HealthSpawner>();
+                if (script != null)
+                {
+                    script.StartEmpty();
+                }
             }
+            base.gameObject.SetActive(false);
         }
-        base.gameObject.SetActive(false);
     }
 }

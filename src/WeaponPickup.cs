@@ -27,16 +27,16 @@ public class WeaponPickup : MonoBehaviour {
 
 			GameModel.CollectWeaponInvoke(_weaponType);
 			GameModel.ActiveWeapon = _weaponType;
-		}
-        if(this.transform.parent != null)
-        {
-            var spawner = this.transform.parent.GetComponent<WeaponSpawner>();
-            if (spawner != null)
+            if(this.transform.parent != null)
             {
-                spawner.StartEmpty();
+                var spawner = this.transform.parent.GetComponent<WeaponSpawner>();
+                if (spawner != null)
+                {
+                    spawner.StartEmpty();
+                }
             }
-        }
 
-		Destroy(gameObject);
+            Destroy(gameObject);
+		}
 	}
 }

@@ -23,15 +23,15 @@ public class WeaponPickupGrenade : MonoBehaviour {
 
 			GameModel.GrenadeCount += Random.Range(3, 5);
 			GameModel.OnGrenadeCountChangedInvoke();
-        }
-        if (this.transform.parent != null)
-        {
-            var spawner = this.transform.parent.GetComponent<WeaponSpawner>();
-            if (spawner != null)
+            if (this.transform.parent != null)
             {
-                spawner.StartEmpty();
+                var spawner = this.transform.parent.GetComponent<WeaponSpawner>();
+                if (spawner != null)
+                {
+                    spawner.StartEmpty();
+                }
             }
+            Destroy(gameObject);
         }
-        Destroy(gameObject);
 	}
 }

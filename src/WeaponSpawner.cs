@@ -42,7 +42,7 @@ public class WeaponSpawner : MonoBehaviour {
     {
         _action = ActionWeapon;
         var weaponsValues = Enum.GetValues(typeof(WeaponTypes));
-        System.Random rnd = new System.Random();
+        System.Random rnd = new System.Random(UnityEngine.Random.Range(int.MinValue, int.MaxValue));
 
         WeaponTypes weaponType = (WeaponTypes)weaponsValues.GetValue(rnd.Next(8));
 

@@ -142,8 +142,8 @@ public class WorldTests : GameTest
         Assert.Equal(WeaponTypes.None, GameModel.ActiveWeapon);
         Assert.Equal(0, GameModel.GrenadeCount);
         Assert.Equal(0.5f, GameModel.Health);
-        Assert.Equal(0, Find("WeaponSpawner").transform.childCount + Find("GrenadeSpawner").transform.childCount);
-        Assert.False(Active("Health"));
+        Assert.Equal(2, Find("WeaponSpawner").transform.childCount + Find("GrenadeSpawner").transform.childCount);
+        Assert.True(Active("Health"));
     }
 
     [Fact]
