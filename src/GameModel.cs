@@ -95,7 +95,7 @@ public class GameModel
             }
             // Joins the version text, a store label chosen by IsAmazon, and the NoAds flag, which
             // prints as True or False.
-            return string.Concat(new object[] { VERSION, ' ', str, ", nds = ", NoAds });
+            return VERSION + ' ' + str + ", nds = " + NoAds;
         }
     }
 

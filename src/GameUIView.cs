@@ -53,22 +53,21 @@ public class GameUIView : MonoBehaviour
     {
         // Each subscription has a matching removal in OnDisable; otherwise the static events would
         // keep calling this component after it is gone.
-        GameModel.OnHealthChanged += new GameModel.GameAction(UpdateHealthBar);
-        GameModel.OnCollectWeapon += new GameModel.CollectWeaponAction(OnCollectWeapon);
-        GameModel.OnCollectWeapon += new GameModel.CollectWeaponAction(UpdateWeaponShootButton);
-        GameModel.OnKillEnemy += new GameModel.GameAction(OnKillEnemy);
-        GameModel.OnGrenadeCountChanged += new GameModel.GameAction(UpdateGrenadesButton);
+        GameModel.OnHealthChanged += UpdateHealthBar;
+        GameModel.OnCollectWeapon += OnCollectWeapon;
+        GameModel.OnCollectWeapon += UpdateWeaponShootButton;
+        GameModel.OnKillEnemy += OnKillEnemy;
+        GameModel.OnGrenadeCountChanged += UpdateGrenadesButton;
     }
 
     private void OnDisable()
     {
-        // Removing a new delegate works because delegates with the same target and method compare
-        // equal.
-        GameModel.OnHealthChanged -= new GameModel.GameAction(UpdateHealthBar);
-        GameModel.OnCollectWeapon -= new GameModel.CollectWeaponAction(OnCollectWeapon);
-        GameModel.OnCollectWeapon -= new GameModel.CollectWeaponAction(UpdateWeaponShootButton);
-        GameModel.OnKillEnemy -= new GameModel.GameAction(OnKillEnemy);
-        GameModel.OnGrenadeCountChanged -= new GameModel.GameAction(UpdateGrenadesButton);
+        // Removing works because delegates with the same target and method compare equal.
+        GameModel.OnHealthChanged -= UpdateHealthBar;
+        GameModel.OnCollectWeapon -= OnCollectWeapon;
+        GameModel.OnCollectWeapon -= UpdateWeaponShootButton;
+        GameModel.OnKillEnemy -= OnKillEnemy;
+        GameModel.OnGrenadeCountChanged -= UpdateGrenadesButton;
     }
 	
 	public bool IsPausedUIActive()

@@ -50,20 +50,20 @@ public class GameUIViewLevels : MonoBehaviour
     {
         // Every subscription here is undone in OnDisable with an equal delegate, so a disabled or
         // destroyed view drops off the static events.
-        GameModel.OnHealthChanged += new GameModel.GameAction(UpdateHealthBar);
-        GameModel.OnCollectWeapon += new GameModel.CollectWeaponAction(OnCollectWeapon);
-        GameModel.OnCollectWeapon += new GameModel.CollectWeaponAction(UpdateWeaponShootButton);
+        GameModel.OnHealthChanged += UpdateHealthBar;
+        GameModel.OnCollectWeapon += OnCollectWeapon;
+        GameModel.OnCollectWeapon += UpdateWeaponShootButton;
         
-        GameModel.OnGrenadeCountChanged += new GameModel.GameAction(UpdateGrenadesButton);
+        GameModel.OnGrenadeCountChanged += UpdateGrenadesButton;
     }
 	
 	private void OnDisable()
     {
-        GameModel.OnHealthChanged -= new GameModel.GameAction(UpdateHealthBar);
-        GameModel.OnCollectWeapon -= new GameModel.CollectWeaponAction(OnCollectWeapon);
-        GameModel.OnCollectWeapon -= new GameModel.CollectWeaponAction(UpdateWeaponShootButton);
+        GameModel.OnHealthChanged -= UpdateHealthBar;
+        GameModel.OnCollectWeapon -= OnCollectWeapon;
+        GameModel.OnCollectWeapon -= UpdateWeaponShootButton;
 
-        GameModel.OnGrenadeCountChanged -= new GameModel.GameAction(UpdateGrenadesButton);
+        GameModel.OnGrenadeCountChanged -= UpdateGrenadesButton;
     }
 	
 	public bool IsPausedUIActive()

@@ -42,7 +42,7 @@ public class HealthPickup : MonoBehaviour
                     script.StartEmpty();
                 }
             }
-            base.gameObject.SetActive(false);
+            gameObject.SetActive(false);
         }
     }
 }
