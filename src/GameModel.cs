@@ -107,7 +107,7 @@ public class GameModel
         }
         set
         {
-            PlayerPrefs.SetInt("COINS", value);
+            PlayerPrefs.SetInt(COINS, value);
         }
     }
 
@@ -115,11 +115,11 @@ public class GameModel
     {
         get
         {
-            return PlayerPrefs.GetInt("LEVEL_UNLOCKED", 1);
+            return PlayerPrefs.GetInt(LEVEL_UNLOCKED, 1);
         }
         set
         {
-            PlayerPrefs.SetInt("LEVEL_UNLOCKED", value);
+            PlayerPrefs.SetInt(LEVEL_UNLOCKED, value);
         }
     }
 

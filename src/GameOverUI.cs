@@ -37,7 +37,7 @@ public class GameOverUI : MonoBehaviour
     {
 		_secondsAmountText.text = GameModel.TimeSurvived.ToString("#0.0") + " Seconds";
         _highScoreText.text = "Your Top Score: " + GameModel.HighScore.ToString("#0.0") + " seconds";
-        _playLevelsText.text = 20 + " Levels";
+        _playLevelsText.text = GameModel.LevelIndexMax + " Levels";
 
         _newRecordText.SetActive(GameModel.NewHighScore);
 		
