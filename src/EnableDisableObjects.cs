@@ -25,7 +25,7 @@ public class EnableDisableObjects : MonoBehaviour
 	{
 		for(int i = 0; i < _gameObjects.Length; i++)
 		{
-			if (GUI.Button (new Rect ((float)_screenPos.x, (float)_screenPos.y + (i * 20), 190, 20), _gameObjects[i].name + " = " + _gameObjects[i].activeSelf)) 
+			if (GUI.Button (new Rect (_screenPos.x, _screenPos.y + (i * 20), 190, 20), _gameObjects[i].name + " = " + _gameObjects[i].activeSelf)) 
 			{
 				_gameObjects[i].SetActive(!_gameObjects[i].activeSelf);
 			}

@@ -48,9 +48,9 @@ public class GameController : MonoBehaviour
 		_enemySpawner = GameObject.FindObjectOfType(typeof(EnemySpawner)) as EnemySpawner;
 		Debug.Log("_enemySpawner = " + _enemySpawner);
 		_enemySpawner.SetCamera(Camera.main);
-		int _index = Random.Range(0, _playerPositions.Positions.Length);
-		_player.transform.position = _playerPositions.Positions[_index].position;
-		_startPos = _playerPositions.Positions[_index].position;
+		int index = Random.Range(0, _playerPositions.Positions.Length);
+		_player.transform.position = _playerPositions.Positions[index].position;
+		_startPos = _playerPositions.Positions[index].position;
 		Vector3 pos = _startPos;
 		pos.y--;
 		_cubeStart.transform.position = pos;

@@ -62,8 +62,8 @@ public class StickmanWeaponsView : MonoBehaviour
    	{
    		_weaponsGroup.SetObjectActive(weaponType.ToString());
    		
-		// The arms group name is ARMS plus the mapped value's text, so a mapping to 2 activates
-		// the group named Arms2.
+		// The arms group name is ARMS plus the mapped ArmTypes name, so a mapping to Rifle
+		// activates the group named ArmsRifle.
 		string id = WeaponsModel.WeaponArmsDict[weaponType].ToString();
 		_armsGroup.SetObjectActive(ARMS+id);
    	}

@@ -49,7 +49,7 @@ namespace taltetec
 		{
 			for(int i = 0; i < _costumes.Length; i++)
 			{
-				if (GUI.Button (new Rect ((float)_screenPos.x, (float)_screenPos.y + (i * 30), 250, 30),  _costumes[i].gameObject.name)) 
+				if (GUI.Button (new Rect (_screenPos.x, _screenPos.y + (i * 30), 250, 30),  _costumes[i].gameObject.name)) 
 				{
 					SelectCostume(i);
 				}
