@@ -71,7 +71,6 @@ public class EnemySpider : EnemyBase
 
         _playerRadiusShoot = UnityEngine.Random.Range(_attackDistMin, _attackDistMax);
 
-        var values = System.Enum.GetValues(typeof(WeaponTypes));
         StartFollow();
 
     }
@@ -184,7 +183,6 @@ public class EnemySpider : EnemyBase
         }
 
         RaycastHit hit;
-        Ray ray;
 
         Vector3 origin = transform.position;
         origin.y += 2;

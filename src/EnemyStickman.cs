@@ -281,7 +281,6 @@ public class EnemyStickman : EnemyBase
         }
 
         RaycastHit hit;
-        Ray ray;
 
         Vector3 origin = transform.position;
         origin.y += 2;

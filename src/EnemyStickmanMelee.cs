@@ -75,8 +75,6 @@ public class EnemyStickmanMelee : EnemyBase
 		}
 		_target = GameModel.Player.transform;
 		WeaponsModel.Init();
-		System.Array values = System.Enum.GetValues(typeof(WeaponTypes));
-		System.Random random = new System.Random();
 		_health = 0.5f;
 		StartFollow();
 	}
